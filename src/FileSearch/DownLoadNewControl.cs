@@ -93,7 +93,7 @@ namespace SearchAddIns.FileSearch
 			player.Play();
 			Form form = new Form();
 			form.Text = Path.GetFileName(player.PlayParas.FileName);
-			form.Size = new System.Drawing.Size(640, 480);
+			form.Size = new System.Drawing.Size(1200, 600);
 			form.Controls.Add(player);
 			form.Controls.Add(AddInTree.Build(new ToolStrip(), player, "/Galnolio/Workbench/FileSearch/Player/ToolBar"));
 			form.Show();

@@ -24,6 +24,7 @@ namespace SearchAddIns.FileSearch
 			this.countUpDown.Value = m_MaxDownLoadCount;
 			Label label = new Label();
 			label.Text = ResourceService.GetString("SearchAddIns.MaxDownLoadCount");
+			label.AutoSize = true;
 			Button okButton = new Button();
 			okButton.Text = ResourceService.GetString("SearchAddIns.OK");
 			okButton.DialogResult = DialogResult.OK;
