@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using TORTAVIA.NetView.Module.Entity;
 
 namespace SearchAddIns.Core
@@ -22,17 +21,6 @@ namespace SearchAddIns.Core
 			this.m_Owner = device;
 			this.m_Protocol = string.Format("{0}|DeviceID = {1} AND {2} >= '{3:yyyy-MM-dd HH:mm:ss}' AND {2} <= '{4:yyyy-MM-dd HH:mm:ss}'",
 				table, device.ID, timeColumn, startTime, endTime);
-		}
-
-		/// <summary>每个选中设备一个查询条件</summary>
-		public static IList<IConditions> ForDevices(IEnumerable<Device> devices, string table, string timeColumn, DateTime startTime, DateTime endTime)
-		{
-			List<IConditions> conditionsList = new List<IConditions>();
-			foreach (Device device in devices)
-			{
-				conditionsList.Add(new SearchConditions(device, table, timeColumn, startTime, endTime));
-			}
-			return conditionsList;
 		}
 
 		#region 属性实现

@@ -2,45 +2,31 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using ICSharpCode.Core;
-using SearchAddIns.AlarmSearch;
 using SearchAddIns.Core;
 
 namespace SearchAddIns.FileSearch
 {
 	/// <summary>录像文件查询界面：设备树、时间段、查询状态、结果列表和下载列表</summary>
-	public class FileSearchControl : UserControl
+	public class FileSearchControl : SearchControlBase
 	{
 		#region 字段
 		public FileSearchListView fileSearchListView = new FileSearchListView();
 		public DownLoadNewControl downLoadNewControl = new DownLoadNewControl();
-		public TreeViewControl treeViewControl = new TreeViewControl();
-		public DateTimePicker startTimePicker = new DateTimePicker();
-		public DateTimePicker endTimePicker = new DateTimePicker();
-		public Button searchButton = new Button();
 		public Button cancelButton = new Button();
 		public ListBox statusListBox = new ListBox();
 		#endregion
 
 		public FileSearchControl()
 		{
-			this.startTimePicker.Format = this.endTimePicker.Format = DateTimePickerFormat.Custom;
-			this.startTimePicker.CustomFormat = this.endTimePicker.CustomFormat = "yyyy-MM-dd HH:mm:ss";
-			this.startTimePicker.Value = DateTime.Today;
-			this.endTimePicker.Value = DateTime.Today.AddDays(1).AddSeconds(-1);
-			this.searchButton.Text = ResourceService.GetString("SearchAddIns.Search");
 			this.searchButton.Click += new EventHandler(searchButton_Click);
 			this.cancelButton.Text = ResourceService.GetString("SearchAddIns.Cancel");
 			this.cancelButton.Click += delegate { FileSearchViewContent.Instance.OnCancelSearch(); };
-			FlowLayoutPanel conditionPanel = new FlowLayoutPanel();
-			conditionPanel.Dock = this.statusListBox.Dock = DockStyle.Top;
-			conditionPanel.Height = 35;
-			conditionPanel.Controls.AddRange(new Control[] { this.startTimePicker, this.endTimePicker, this.searchButton, this.cancelButton });
-			this.treeViewControl.Dock = DockStyle.Left;
-			this.treeViewControl.Width = 250;
+			this.conditionPanel.Controls.Add(this.cancelButton);
+			this.statusListBox.Dock = DockStyle.Top;
 			this.downLoadNewControl.Dock = DockStyle.Bottom;
 			this.downLoadNewControl.Height = 220;
 			this.fileSearchListView.Dock = DockStyle.Fill;
-			this.Controls.AddRange(new Control[] { this.fileSearchListView, this.downLoadNewControl, this.statusListBox, conditionPanel, this.treeViewControl });
+			this.Controls.AddRange(new Control[] { this.fileSearchListView, this.downLoadNewControl, this.statusListBox, this.conditionPanel, this.treeViewControl });
 
 			//显示查询状态
 			SearchManager.BeginSearch += delegate(object sender, DisplayStateEventArgs e)
@@ -61,8 +47,7 @@ namespace SearchAddIns.FileSearch
 
 		void searchButton_Click(object sender, EventArgs e)
 		{
-			IList<IConditions> conditionsList = SearchConditions.ForDevices(this.treeViewControl.GetSelectDevices(),
-				"RecordFile", "StartTime", this.startTimePicker.Value, this.endTimePicker.Value);
+			IList<IConditions> conditionsList = this.GetConditions("RecordFile", "StartTime");
 			this.statusListBox.Items.Clear();
 			if (conditionsList.Count == 0)
 			{
