@@ -41,7 +41,6 @@ namespace SearchAddIns.FileSearch
 			//列表跟随下载队列变化
 			this.collection.CollectionChanged += new NotifyCollectionChangedEventHandler(collection_CollectionChanged);
 			this.AddRows(this.collection);
-			this.Schedule();
 		}
 		#endregion
 
