@@ -47,7 +47,7 @@ namespace SearchAddIns.FileSearch
                         foreach (ListViewItem listViewItem in ListView1.SelectedItems)
                         {
                             FileForDownLoadAndPlay downLoad = listViewItem.Tag as FileForDownLoadAndPlay;
-                            downLoad.DownLoadPath = System.IO.Path.Combine(f.SelectedPath, downLoad.FileName);
+                            downLoad.DownLoadPath = System.IO.Path.Combine(f.SelectedPath, PathAndNameValid.ReplaceFileName(downLoad.FileName));
                             DownloadState ds = new DownloadState();
                             ds.FileDetail = downLoad;
                             StaticCollection.Instance.Collection.Add(ds);
