@@ -134,12 +134,12 @@ namespace TORTAVIA.NetView.Proxy
 				{
 					error = ex;
 				}
-				context.Post(delegate { if (IsPending(handler, true)) completed(this, new AsyncCompletedEventArgs(error, false, userState)); }, null);
+				context.Post(delegate { completed(this, new AsyncCompletedEventArgs(error, !IsPending(handler, true), userState)); }, null);
 			}) { IsBackground = true }.Start();
 			return handler;
 		}
 
-		/// <summary>Stops a query or download; its answer never comes.</summary>
+		/// <summary>Stops a query, whose answer never comes, or a download, which then ends as cancelled.</summary>
 		public void CancelAsync(int handler)
 		{
 			IsPending(handler, true);

@@ -122,6 +122,11 @@ public class JobTests
 		Assert.Equal(111024, new FileInfo(states[0].FileDetail.DownLoadPath).Length);
 		Assert.Equal(111030, new FileInfo(states[1].FileDetail.DownLoadPath).Length);
 		Assert.True(Tool(list, "Play").Enabled);
+		states = Queue(list, 12, 18);
+		Select(list, states[0]);
+		ClickTool(list, "Stop");
+		Pump(() => false, 500);
+		Assert.Equal(DownLoadingState.Stop, states[0].DownLoadingState);
 	}
 
 	[Fact]

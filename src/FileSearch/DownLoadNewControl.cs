@@ -196,12 +196,17 @@ namespace SearchAddIns.FileSearch
 
 		private ListViewItem Row(DownloadState ds)
 		{
-			return this.m_ListView.Items.Cast<ListViewItem>().First(i => i.Tag == ds);
+			return this.m_ListView.Items.Cast<ListViewItem>().FirstOrDefault(i => i.Tag == ds);
 		}
 
 		private void ShowRow(DownloadState ds)
 		{
 			ListViewItem item = this.Row(ds);
+			//已删除的下载不再显示
+			if (item == null)
+			{
+				return;
+			}
 			item.SubItems[0].Text = ds.FileDetail.FileName;
 			item.SubItems[1].Text = ds.FileDetail.DownLoadPath;
 			item.SubItems[2].Text = ResourceService.GetString("SearchAddIns." + ds.DownLoadingState);
@@ -242,6 +247,11 @@ namespace SearchAddIns.FileSearch
 		void download_Completed(object sender, AsyncCompletedEventArgs e)
 		{
 			DownloadState ds = e.UserState as DownloadState;
+			//停止时已更新状态
+			if (e.Cancelled)
+			{
+				return;
+			}
 			if (e.Error == null)
 			{
 				ds.DownLoadingState = DownLoadingState.Downloaded;
