@@ -7,6 +7,7 @@ using System.Threading;
 using System.Windows.Forms;
 using ICSharpCode.SharpDevelop.Gui;
 using SearchAddIns.AlarmSearch;
+using SearchAddIns.Core;
 using SearchAddIns.FileSearch;
 using SearchAddIns.ReportSearch;
 using TORTAVIA.NetView.Module;
@@ -79,6 +80,17 @@ public class JobTests
 		Pump(() => false, 300);
 		Assert.Contains("Camera 1: search cancelled", c.statusListBox.Items.Cast<string>());
 		Assert.Empty(Results(c));
+		// 同一个查询管理器查完或取消后再查，仍查全部条件
+		SearchManager m = new SearchManager();
+		IList<IConditions> list = TreeViewHelper.GetAllNodes(c.treeViewControl.TreeView).Where(n => n.Checked)
+			.Select(n => (IConditions)new SearchConditions((SubItem)n.Tag, "RecordFile", "StartTime", DateTime.Today, DateTime.Today.AddDays(1))).ToList();
+		foreach (bool cancel in new[] { false, true, false })
+		{
+			m.Async_Search(list, FileSearchViewContent.Instance);
+			if (cancel) c.cancelButton.PerformClick();
+			Pump(() => false, 300);
+		}
+		Assert.Equal(16, Results(c).Count);
 	}
 
 	[Fact]

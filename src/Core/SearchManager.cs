@@ -79,6 +79,7 @@ namespace SearchAddIns.Core
         {
             this.ConditionsList = conditionsList;
             this.IView = iViewContent;
+            this.stopFlag = true;
             DisplayStateEventArgs de = new DisplayStateEventArgs(this.iView, 1);
             OnBeginSearch(de);//触发界面处理方法   
 
@@ -116,6 +117,8 @@ namespace SearchAddIns.Core
             this.IView = iViewContent;
 
             this.percent = conditionsList.Count;
+            this.index = 0;
+            this.stopFlag = true;
             iList.Clear();
             DisplayStateEventArgs de = new DisplayStateEventArgs(this.iView, percent);
             OnBeginSearch(de);//触发查询开始事件
