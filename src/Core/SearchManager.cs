@@ -22,7 +22,7 @@ namespace SearchAddIns.Core
         private int percent;
         private IList<IConditions> conditionsList;
         private IViewContent iView;
-        List<int> iList= new List<int>();
+        List<int> handlerList= new List<int>();
         #endregion
 
         #region 公共属性
@@ -49,14 +49,14 @@ namespace SearchAddIns.Core
 
         void iView_CancelSearch(object sender, EventArgs e)
         {
-            if (iList.Count ==0)
+            if (handlerList.Count ==0)
             {
                 stopFlag = false;
                 return;
             }
-            foreach (int temp in iList)
+            foreach (int handler in handlerList)
             {
-                DataService.Proxy.CancelAsync(temp);
+                DataService.Proxy.CancelAsync(handler);
                 stopFlag = false;
                 LoadEventArgs le = new LoadEventArgs(this.percent);
                 le.Item = this.conditionsList[index].Owner as BaseItem;
@@ -90,8 +90,7 @@ namespace SearchAddIns.Core
             DataSet ds = new DataSet();
             foreach (IConditions con in ConditionsList)
             {
-                DataSet dsTemp = new DataSet();
-                dsTemp = DataService.Proxy.ProcessToDataSet(con.Protocol);
+                DataSet dsTemp = DataService.Proxy.ProcessToDataSet(con.Protocol);
                 if (dsTemp != null)
                 {
                     ds.Merge(dsTemp);
@@ -119,7 +118,7 @@ namespace SearchAddIns.Core
             this.percent = conditionsList.Count;
             this.index = 0;
             this.stopFlag = true;
-            iList.Clear();
+            handlerList.Clear();
             DisplayStateEventArgs de = new DisplayStateEventArgs(this.iView, percent);
             OnBeginSearch(de);//触发查询开始事件
 
@@ -140,7 +139,7 @@ namespace SearchAddIns.Core
         private void internalQuery(int i)
         {
             //将该次查询开始通知到界面
-            lock (iList)
+            lock (handlerList)
             {
                 LoadEventArgs le = new LoadEventArgs(this.percent);
                 le.Item = this.conditionsList[i].Owner as BaseItem;
@@ -150,15 +149,15 @@ namespace SearchAddIns.Core
             if (stopFlag)
             {
                 //开始异步查询结果集
-                int proxy=DataService.GetProxy((conditionsList[i].Owner as SubItem).IncludedRoute.RoutePath)
+                int handler=DataService.GetProxy((conditionsList[i].Owner as SubItem).IncludedRoute.RoutePath)
                     .AsyncProcess(ModuleManager.Instance.CenterServer.ID, conditionsList[i].Protocol, this.conditionsList,
                                   Proxy_AsyncProcessCompleted);
-                iList.Add(proxy);
+                handlerList.Add(handler);
             }
             else
             {
-                DisplayStateEventArgs deEnd1 = new DisplayStateEventArgs(this.iView, -1);
-                OnEndSearch(deEnd1);
+                DisplayStateEventArgs deEnd = new DisplayStateEventArgs(this.iView, -1);
+                OnEndSearch(deEnd);
             }            
         }
 
@@ -179,9 +178,9 @@ namespace SearchAddIns.Core
             }
             
 
-            iList.Remove(e.Handler);
+            handlerList.Remove(e.Handler);
             //将查询玩的结果加载到View
-            lock (iList)
+            lock (handlerList)
             {
                 if (e.Error == null)
                 {
@@ -198,13 +197,13 @@ namespace SearchAddIns.Core
                     }
 
                     //2、向View传递数据进度查询进度和查询查询条件类型等相关信息
-                    LoadEventArgs LE = new LoadEventArgs(this.percent);
-                    LE.Condition = (e.UserState as IList<IConditions>)[index];
+                    LoadEventArgs le = new LoadEventArgs(this.percent);
+                    le.Condition = (e.UserState as IList<IConditions>)[index];
                     if ((e.UserState as IList<IConditions>)[index].Owner != null)
                     {
-                        LE.Item = (e.UserState as IList<IConditions>)[index].Owner as BaseItem;
+                        le.Item = (e.UserState as IList<IConditions>)[index].Owner as BaseItem;
                     }
-                    OnEndQuery(LE);
+                    OnEndQuery(le);
                 }
                 else
                 {
