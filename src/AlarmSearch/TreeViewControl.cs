@@ -61,7 +61,7 @@ namespace SearchAddIns.AlarmSearch
             treeView.CheckBoxes = true;
 
             //构建搜索条
-            TreeViewSearchBox searchBox = new TreeViewSearchBox(treeView);
+            new TreeViewSearchBox(treeView);
         }
 
         //得到所有选中设备
@@ -103,23 +103,23 @@ namespace SearchAddIns.AlarmSearch
         {
             get
             {
-                int Count = GetSelectDevices().Count;
-                if (Count == 0)
+                int count = GetSelectDevices().Count;
+                if (count == 0)
                 {
                     m_IsSameType = false;
                     return m_IsSameType;
                 }
-                if (Count == EncoderCount)
+                if (count == EncoderCount)
                 {
                     m_IsSameType = true;
                     m_BelongType = typeof(EncoderDevice);
                 }
-                else if (Count == CameraCount)
+                else if (count == CameraCount)
                 {
                     m_IsSameType = true;
                     m_BelongType = typeof(CameraDevice);
                 }
-                else if (Count == DICount)
+                else if (count == DICount)
                 {
                     m_IsSameType = true;
                     m_BelongType = typeof(DIDevice);
@@ -149,11 +149,11 @@ namespace SearchAddIns.AlarmSearch
                 Office office = tn.Tag as Office;
 
                 IDNameCollection<SubItem> encoderDevices =
-                    ModuleManagerHelper.GetItems(tn.Tag as Office, typeof(EncoderDevice));
+                    ModuleManagerHelper.GetItems(office, typeof(EncoderDevice));
                 IDNameCollection<SubItem> cameraDevices =
-                    ModuleManagerHelper.GetItems(tn.Tag as Office, typeof(CameraDevice));
+                    ModuleManagerHelper.GetItems(office, typeof(CameraDevice));
                 IDNameCollection<SubItem> dIDevices =
-                        ModuleManagerHelper.GetItems(tn.Tag as Office, typeof(DIDevice));
+                        ModuleManagerHelper.GetItems(office, typeof(DIDevice));
                 int count = encoderDevices.Count + cameraDevices.Count + dIDevices.Count;
                 if (count == 0)
                 {
@@ -166,16 +166,16 @@ namespace SearchAddIns.AlarmSearch
 
                 foreach (EncoderDevice cur in devices)
                 {
-                    TreeNode nn = tn.Nodes.Add(cur.Name);
-                    nn.Tag = cur;
+                    TreeNode encoderNode = tn.Nodes.Add(cur.Name);
+                    encoderNode.Tag = cur;
                     //  设置树节点的ImageIndex属性关联的ImageList控件对应的图片
-                    nn.ImageIndex = ImageListHelper.GetImageIndex16X16((cur as Device).GetType());
-                    nn.SelectedImageIndex = nn.ImageIndex;
+                    encoderNode.ImageIndex = ImageListHelper.GetImageIndex16X16(cur.GetType());
+                    encoderNode.SelectedImageIndex = encoderNode.ImageIndex;
 
 
                     //加入子节点 摄像机
-                    ICollection<MasterRelation> relation = cur.Children.GetItems<MasterRelation>();
-                    foreach (MasterRelation r in relation)
+                    ICollection<MasterRelation> relations = cur.Children.GetItems<MasterRelation>();
+                    foreach (MasterRelation r in relations)
                     {
                         Device dev = r.ChildDevice;
                         //非DO设备
@@ -184,14 +184,14 @@ namespace SearchAddIns.AlarmSearch
                             //具有权限
                             if (dev is IAuthorityControl)
                             {
-                                IAuthorityControl ipc = dev as IAuthorityControl;
-                                if (ipc != null && ipc.Permission[Permission.Query])
+                                IAuthorityControl authorityControl = dev as IAuthorityControl;
+                                if (authorityControl != null && authorityControl.Permission[Permission.Query])
                                 {
-                                    TreeNode nnn = nn.Nodes.Add(dev.Name);
-                                    nnn.Tag = dev;
+                                    TreeNode deviceNode = encoderNode.Nodes.Add(dev.Name);
+                                    deviceNode.Tag = dev;
                                     //  设置树节点的ImageIndex属性关联的ImageList控件对应的图片
-                                    nnn.ImageIndex = ImageListHelper.GetImageIndex16X16((dev as Device).GetType());
-                                    nnn.SelectedImageIndex = nnn.ImageIndex;
+                                    deviceNode.ImageIndex = ImageListHelper.GetImageIndex16X16(dev.GetType());
+                                    deviceNode.SelectedImageIndex = deviceNode.ImageIndex;
                                 }
                             }
                         }
