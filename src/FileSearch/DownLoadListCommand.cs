@@ -8,11 +8,11 @@ namespace SearchAddIns.FileSearch
         //用于控制开始按钮的可用性
         public bool IsValid(object caller, Condition condition)
         {
-            ListView ListView1 = (caller as DownLoadNewControl).ListView;
+            ListView listView = (caller as DownLoadNewControl).ListView;
    
-            if (ListView1.SelectedItems.Count > 0 )
+            if (listView.SelectedItems.Count > 0 )
             {
-                if(  (ListView1.SelectedItems[0].Tag as DownloadState).DownLoadingState == DownLoadingState.Stop)
+                if(  (listView.SelectedItems[0].Tag as DownloadState).DownLoadingState == DownLoadingState.Stop)
                 return true;
             }
             return false;
@@ -26,12 +26,12 @@ namespace SearchAddIns.FileSearch
         //用于控制暂停按钮的可用性
         public bool IsValid(object caller, Condition condition)
         {
-            ListView ListView1 = (caller as DownLoadNewControl).ListView;
+            ListView listView = (caller as DownLoadNewControl).ListView;
 
-            if (ListView1.SelectedItems.Count > 0)
+            if (listView.SelectedItems.Count > 0)
             {
-                if ((ListView1.SelectedItems[0].Tag as DownloadState).DownLoadingState != DownLoadingState.Stop &&
-                    (ListView1.SelectedItems[0].Tag as DownloadState).DownLoadingState != DownLoadingState.Downloaded)
+                if ((listView.SelectedItems[0].Tag as DownloadState).DownLoadingState != DownLoadingState.Stop &&
+                    (listView.SelectedItems[0].Tag as DownloadState).DownLoadingState != DownLoadingState.Downloaded)
                     return true;
             }
             return false;
@@ -44,9 +44,9 @@ namespace SearchAddIns.FileSearch
         //用于判断是否有选中项
         public bool IsValid(object caller, Condition condition)
         {
-            ListView ListView1 = (caller as DownLoadNewControl).ListView;
+            ListView listView = (caller as DownLoadNewControl).ListView;
 
-            if (ListView1.SelectedItems.Count > 0)
+            if (listView.SelectedItems.Count > 0)
             {
                 return true;
             }
@@ -60,11 +60,11 @@ namespace SearchAddIns.FileSearch
         //用于判断选中项是否均已下载完成
         public bool IsValid(object caller, Condition condition)
         {
-            ListView ListView1 = (caller as DownLoadNewControl).ListView;
+            ListView listView = (caller as DownLoadNewControl).ListView;
 
-            if (ListView1.SelectedItems.Count > 0)
+            if (listView.SelectedItems.Count > 0)
             {
-                foreach (ListViewItem lv in ListView1.SelectedItems)
+                foreach (ListViewItem lv in listView.SelectedItems)
                 {
                     if((lv.Tag as DownloadState).DownLoadingState != DownLoadingState.Downloaded)
                         return false;

@@ -13,41 +13,41 @@ namespace SearchAddIns.FileSearch
         {
             try
             {
-                FileSearchControl Control = (FileSearchViewContent.Instance.Control as FileSearchControl);
-                FileSearchListView listview = Control.fileSearchListView;
+                FileSearchControl control = (FileSearchViewContent.Instance.Control as FileSearchControl);
+                FileSearchListView fileSearchListView = control.fileSearchListView;
 
-                ListView ListView1 = listview.listView1;
+                ListView listView = fileSearchListView.listView1;
 
-                if (ListView1.SelectedItems.Count == 0)
+                if (listView.SelectedItems.Count == 0)
                 {
                     return;
                 }
-                else if (ListView1.SelectedItems.Count == 1)
+                else if (listView.SelectedItems.Count == 1)
                 {
                     SaveFileDialog saveFileDialog1 = new SaveFileDialog();
                     saveFileDialog1.Filter = "ZV(*.zv)|*.zv";
                     saveFileDialog1.FilterIndex = 1;
                     saveFileDialog1.FileName =
-                        PathAndNameValid.ReplaceFileName(ListView1.SelectedItems[0].SubItems[0].Text);
+                        PathAndNameValid.ReplaceFileName(listView.SelectedItems[0].SubItems[0].Text);
 
                     if (saveFileDialog1.ShowDialog() == DialogResult.OK)
                     {
-                        FileForDownLoadAndPlay downLoad = ListView1.SelectedItems[0].Tag as FileForDownLoadAndPlay;
+                        FileForDownLoadAndPlay downLoad = listView.SelectedItems[0].Tag as FileForDownLoadAndPlay;
                         downLoad.DownLoadPath = saveFileDialog1.FileName;
                         DownloadState ds = new DownloadState();
                         ds.FileDetail = downLoad;
                         StaticCollection.Instance.Collection.Add(ds);
                     }
                 }
-                else if (ListView1.SelectedItems.Count > 1)
+                else if (listView.SelectedItems.Count > 1)
                 {
-                    FolderBrowserDialog f = new FolderBrowserDialog();
-                    if (f.ShowDialog() == DialogResult.OK)
+                    FolderBrowserDialog folderBrowserDialog = new FolderBrowserDialog();
+                    if (folderBrowserDialog.ShowDialog() == DialogResult.OK)
                     {
-                        foreach (ListViewItem listViewItem in ListView1.SelectedItems)
+                        foreach (ListViewItem listViewItem in listView.SelectedItems)
                         {
                             FileForDownLoadAndPlay downLoad = listViewItem.Tag as FileForDownLoadAndPlay;
-                            downLoad.DownLoadPath = System.IO.Path.Combine(f.SelectedPath, PathAndNameValid.ReplaceFileName(downLoad.FileName));
+                            downLoad.DownLoadPath = System.IO.Path.Combine(folderBrowserDialog.SelectedPath, PathAndNameValid.ReplaceFileName(downLoad.FileName));
                             DownloadState ds = new DownloadState();
                             ds.FileDetail = downLoad;
                             StaticCollection.Instance.Collection.Add(ds);

@@ -6,8 +6,8 @@ namespace SearchAddIns.FileSearch
     {
         public static string ReplaceFileName(string str)
         {
-            char[] temp = System.IO.Path.GetInvalidFileNameChars();
-            foreach (char c  in temp)
+            char[] invalidChars = System.IO.Path.GetInvalidFileNameChars();
+            foreach (char c  in invalidChars)
             {
                 str = str.Replace(c,'-');
             }
