@@ -24,7 +24,7 @@ namespace SearchAddIns
 				{
 					if (viewContent is SearchAddIns.FileSearch.FileSearchViewContent)
 					{
-						(viewContent as ICSharpCode.SharpDevelop.Gui.IBaseViewContent).WorkbenchWindow.SelectWindow();
+						viewContent.WorkbenchWindow.SelectWindow();
 						return;
 					}
 				}
