@@ -17,7 +17,7 @@ namespace SearchAddIns.Core
 
         #region 字段
 
-        private bool stopFlag=true;
+        private bool continueFlag=true;
         private int index;
         private int percent;
         private IList<IConditions> conditionsList;
@@ -51,13 +51,13 @@ namespace SearchAddIns.Core
         {
             if (handlerList.Count ==0)
             {
-                stopFlag = false;
+                continueFlag = false;
                 return;
             }
             foreach (int handler in handlerList)
             {
                 DataService.Proxy.CancelAsync(handler);
-                stopFlag = false;
+                continueFlag = false;
                 LoadEventArgs le = new LoadEventArgs(this.percent);
                 le.Item = this.conditionsList[index].Owner as BaseItem;
                 OnCancelSearch(le);
@@ -79,7 +79,7 @@ namespace SearchAddIns.Core
         {
             this.ConditionsList = conditionsList;
             this.IView = iViewContent;
-            this.stopFlag = true;
+            this.continueFlag = true;
             DisplayStateEventArgs de = new DisplayStateEventArgs(this.iView, 1);
             OnBeginSearch(de);//触发界面处理方法   
 
@@ -96,7 +96,7 @@ namespace SearchAddIns.Core
                     ds.Merge(dsTemp);
                 }
             }
-            if (stopFlag)
+            if (continueFlag)
             {
                 DisplayStateEventArgs deEnd = new DisplayStateEventArgs(this.iView, 1);
                 OnEndSearch(deEnd);
@@ -117,7 +117,7 @@ namespace SearchAddIns.Core
 
             this.percent = conditionsList.Count;
             this.index = 0;
-            this.stopFlag = true;
+            this.continueFlag = true;
             handlerList.Clear();
             DisplayStateEventArgs de = new DisplayStateEventArgs(this.iView, percent);
             OnBeginSearch(de);//触发查询开始事件
@@ -146,7 +146,7 @@ namespace SearchAddIns.Core
                 OnBeginQuery(le);
             }
 
-            if (stopFlag)
+            if (continueFlag)
             {
                 //开始异步查询结果集
                 int handler=DataService.GetProxy((conditionsList[i].Owner as SubItem).IncludedRoute.RoutePath)
@@ -172,7 +172,7 @@ namespace SearchAddIns.Core
         /// <param name="e">异步查询完成事件</param>
         private void Proxy_AsyncProcessCompleted(object sender, TORTAVIA.NetView.Proxy.AsyncProcessCompletedEventArgs e)
         {
-            if (!this.stopFlag)
+            if (!this.continueFlag)
             {
                 return;
             }
