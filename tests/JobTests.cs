@@ -82,8 +82,8 @@ public class JobTests
 		Assert.Empty(Results(c));
 		// 同一个查询管理器查完或取消后再查，仍查全部条件
 		SearchManager m = new SearchManager();
-		IList<IConditions> list = TreeViewHelper.GetAllNodes(c.treeViewControl.TreeView).Where(n => n.Checked)
-			.Select(n => (IConditions)new SearchConditions((SubItem)n.Tag, "RecordFile", "StartTime", DateTime.Today, DateTime.Today.AddDays(1))).ToList();
+		IList<IConditions> list = c.treeViewControl.GetSelectDevices()
+			.Select(d => (IConditions)new SearchConditions(d, "RecordFile", "StartTime", DateTime.Today, DateTime.Today.AddDays(1))).ToList();
 		foreach (bool cancel in new[] { false, true, false })
 		{
 			m.Async_Search(list, FileSearchViewContent.Instance);
